@@ -5,7 +5,7 @@ namespace MitsubishiLogo {
         window.Title = "OpenGL 3, C#";
 
         // Requests rendering at 60 frames per second; Run returns when the window closes.
-        window.Run(60.0);
+        window.Run(60.0, 60.0);
       }
     }
   }
