@@ -125,9 +125,9 @@ namespace MitsubishiLogo {
       // The view is always 20 units tall, and its horizontal extent follows the aspect ratio. At
       // 250x250 this gives 20x20, and a diamond reaching 8.66 units from the centre stays inside
       // the ±10 bounds.
-      float worldHeight = aspectRatio * 20.0f;
+      float worldWidth = aspectRatio * 20.0f;
 
-      _projMatrix = Matrix4.CreateOrthographic(worldHeight, 20.0f, 100.0f, -100.0f);
+      _projMatrix = Matrix4.CreateOrthographic(worldWidth, 20.0f, 100.0f, -100.0f);
     }
   }
 }
