@@ -121,7 +121,7 @@ namespace MitsubishiLogo {
 
       GL.Viewport(0, 0, Width, Height);
 
-      float aspectRatio = (float)Width / (float)Height;
+      float aspectRatio = (float)Width / Height;
       // The view is always 20 units tall, and its horizontal extent follows the aspect ratio. At
       // 250x250 this gives 20x20, and a diamond reaching 8.66 units from the centre stays inside
       // the ±10 bounds.
